@@ -12,6 +12,7 @@ namespace Clarion.RTL.__CLA_InternalSupport {
 		{
 			try 
 			{
+				_DWandUBLViewer_Startup._Startup();
 				UBLViewer.GlobalUBLViewer.__CLA_Main();
 			} 
 			catch (System.IO.FileNotFoundException ex) 
