@@ -191,8 +191,14 @@ using UBLViewer;
 				prPDFDocument.StartInfo.Verb = "open";
 				prPDFDocument.StartInfo.CreateNoWindow = true;
 				prPDFDocument.StartInfo.UseShellExecute = true;
-				prPDFDocument.Start();
-				prPDFDocument.WaitForExit();
+				if (prPDFDocument.Start()) 
+				{
+					prPDFDocument.WaitForExit();
+				} 
+				else 
+				{
+					pdfFile = "";
+				}
 			}
 			catch(Exception poError){ 
 				MessageBox.Show("Dogodila se greška prilikom učitavanja PDF " + "dokumenta:\r\n\r\n" + poError.Message + "\r\nPDF dokument nije moguće učitati.","4D " + "Wand UBL Preglednik!",MessageBoxButtons.OK,MessageBoxIcon.Hand)
