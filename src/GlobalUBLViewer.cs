@@ -15,7 +15,7 @@ using UblViewer;
 	public class GlobalUBLViewer
 	{
 		
-		[global::Clarion.ClaOffset((long)0)]
+		[global::Clarion.ClaOffset(0)]
 		internal static UblView ublPreglednik;
 
 		private static bool __CLA__ReturnFlag;
@@ -72,7 +72,6 @@ namespace UblViewer
 {
 
 using Clarion;
-using global::Clarion;
 using global::System;
 using global::System.Collections;
 using global::System.Diagnostics;
@@ -91,10 +90,10 @@ using UBLViewer;
 
 		public static global::System.Collections.Hashtable __CLA____FldExtNames;
 
-		[global::Clarion.ClaOffset((long)1)]
+		[global::Clarion.ClaOffset(1)]
 		private string ublFile;
 
-		[global::Clarion.ClaOffset((long)2)]
+		[global::Clarion.ClaOffset(2)]
 		private string pdfFile;
 
 		static UblView() 
@@ -121,7 +120,7 @@ using UBLViewer;
 					doc.PreserveWhitespace = true;
 					doc.Load(ublFile);
 					XmlNodeList docNodes = doc.GetElementsByTagName("cbc:EmbeddedDocumentBinaryObject");
-					Byte [] bytes = (Byte [])Convert.FromBase64String(docNodes[0].InnerText);
+					Byte [] bytes = Convert.FromBase64String(docNodes[0].InnerText);
 					pdfFile = Path.GetTempPath() + Path.GetFileNameWithoutExtension(ublFile) + ".pdf";
 					File.WriteAllBytes(pdfFile,bytes);
 				}
@@ -144,7 +143,7 @@ using UBLViewer;
 				fileDialog.RestoreDirectory = true;
 				if (fileDialog.ShowDialog() == DialogResult.OK) 
 				{
-					ublFile = fileDialog.FileName.ToString();
+					ublFile = fileDialog.FileName;
 					loFileSelected = 1;
 				} 
 				else 
@@ -164,9 +163,9 @@ using UBLViewer;
 				if (Clarion.RTLSupport.CastStringToBool(Clarion.RTLProcs.COMMAND())) 
 				{
 					string lcFile = Clarion.RTLProcs.CLIP(Clarion.RTLProcs.LEFT(Clarion.RTLProcs.COMMAND()));
-					if ((((String) Clarion.RTLProcs.SUB(lcFile,(long) 1,(long) 1)).TrimEnd(' ')) == "\"".TrimEnd(' ')) 
+					if (Clarion.RTLProcs.SUB(lcFile,1,1).TrimEnd(' ') == "\"") 
 					{
-						lcFile = Clarion.RTLProcs.SUB(lcFile,(long) 2,Clarion.RTLProcs.LEN(Clarion.RTLProcs.CLIP(lcFile)) - 2);
+						lcFile = Clarion.RTLProcs.SUB(lcFile,2,Clarion.RTLProcs.LEN(Clarion.RTLProcs.CLIP(lcFile)) - 2);
 					}
 					if (File.Exists(lcFile)) 
 					{
@@ -211,14 +210,12 @@ using UBLViewer;
 			byte loRetCode =  0;
 			{
 				ProcessStartInfo pSInfo;
-				string StInfo;
 				int i = 0;
 				pSInfo = new ProcessStartInfo(pdfFile);
 				if (File.Exists(pdfFile)) 
 				{
-					foreach (var StInfo_loopvar in pSInfo.Verbs) 
+					foreach (string StInfo in pSInfo.Verbs) 
 					{
-						StInfo = StInfo_loopvar;
 						i += 1;
 						if (Clarion.RTLSupport.StringEqual(StInfo,"open")) 
 						{
