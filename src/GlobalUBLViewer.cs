@@ -125,8 +125,8 @@ using UBLViewer;
 					File.WriteAllBytes(pdfFile,bytes);
 				}
 				catch(Exception poError){ 
-					MessageBox.Show("Dogodila se greška prilikom učitavanja UBL " + "dokumenta:\r\n\r\n" + poError.Message + "\r\nUBL dokument nije moguće učitati.","4D " + "Wand UBL Preglednik!",MessageBoxButtons.OK,MessageBoxIcon.Hand)
-					;}
+					MessageBox.Show("Dogodila se greška prilikom učitavanja UBL dokumenta:\r\n\r\n" + poError.Message + "\r\nUBL dokument nije moguće učitati.","4D Wand UBL Preglednik!",MessageBoxButtons.OK,MessageBoxIcon.Hand);
+				}
 			}
 		}
 
@@ -200,8 +200,8 @@ using UBLViewer;
 				}
 			}
 			catch(Exception poError){ 
-				MessageBox.Show("Dogodila se greška prilikom učitavanja PDF " + "dokumenta:\r\n\r\n" + poError.Message + "\r\nPDF dokument nije moguće učitati.","4D " + "Wand UBL Preglednik!",MessageBoxButtons.OK,MessageBoxIcon.Hand)
-				;}
+				MessageBox.Show("Dogodila se greška prilikom učitavanja PDF dokumenta:\r\n\r\n" + poError.Message + "\r\nPDF dokument nije moguće učitati.","4D Wand UBL Preglednik!",MessageBoxButtons.OK,MessageBoxIcon.Hand);
+			}
 		}
 
 		[global::Clarion.NonProc()]
@@ -225,8 +225,8 @@ using UBLViewer;
 				}
 				if (i == 0) 
 				{
-					MessageBox.Show("Nije detektiran odgovarajući preglednik " + "PDF dokumenta.\r\n\r\nInstalirajte neki od standardnih " + "preglednik PDF dokumenata:\r\nAdobe Reader, FoxIt " + "Reader,...\r\n\r\nPDF dokument nije moguće " + "učitati.","4D Wand UBL Preglednik!",MessageBoxButtons.OK,MessageBoxIcon.Hand)
-					;loRetCode = 0;
+					MessageBox.Show("Nije detektiran odgovarajući preglednik PDF dokumenta.\r\n\r\nInstalirajte neki od standardnih preglednik PDF dokumenata:\r\nAdobe Reader, FoxIt Reader,...\r\n\r\nPDF dokument nije moguće učitati.","4D Wand UBL Preglednik!",MessageBoxButtons.OK,MessageBoxIcon.Hand);
+					loRetCode = 0;
 				} 
 				else 
 				{
